@@ -25,7 +25,7 @@ namespace ModbusClient.Services
 
             try
             {
-                await using var conn = new NpgsqlConnection(ConnectionString);
+                await using var conn = new NpgsqlConnection(Environment.GetEnvironmentVariable("MODBUSCLIENT_DB") ?? ConnectionString);
                 await conn.OpenAsync();
 
                 const string sql = @"
