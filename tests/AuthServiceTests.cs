@@ -7,7 +7,7 @@ namespace ModbusClient.Tests;
 // One class: the tests share the process-wide MODBUSCLIENT_DB, which one of them changes.
 public class AuthServiceTests
 {
-    public AuthServiceTests()
+    static AuthServiceTests()
     {
         AddUser("tester", "secret", "enterprise", new DateTime(2099, 1, 2), 11, 12, 13, 14, 15, 16, 17,
             new DateTime(2020, 3, 4), new DateTime(2021, 5, 6));
